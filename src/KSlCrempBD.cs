@@ -210,8 +210,8 @@ namespace KSlCrempBD
 				return result;
 			}
 			catch (FaultException error) { throw new COMException(error.Message); }
-			catch (CommunicationException error) { p_data_out = 0; p_txtError = error.Message; return 0;}
-			catch (TimeoutException error) { p_data_out = 0; p_txtError = error.Message; return 0; }
+			catch (CommunicationException error) { p_data_out = 0; p_txtError = error.Message; return 1;}
+			catch (TimeoutException error) { p_data_out = 0; p_txtError = error.Message; return 1; }
 			catch (Exception error) { throw new COMException(error.Message); }
 		}
 		#endregion

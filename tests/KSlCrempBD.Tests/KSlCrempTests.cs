@@ -134,7 +134,7 @@ namespace KSlCrempBD.Tests
                 Assert.Equal(new byte[] { 9 }, records.AS_GetRecords("Caida", -1, out count, 0, "", ref parameters, ref ownerData));
                 Assert.Equal("", parameters);
                 Assert.Equal("Usuario no informado", Assert.Throws<COMException>(() => failed.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error)).Message);
-                Assert.Equal(0, login.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
+                Assert.Equal(1, login.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
                 Assert.NotEmpty(error);
                 Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => generic.Generic(DBNull.Value, out dataOut)).Message);
             }
