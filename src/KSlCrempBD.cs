@@ -187,10 +187,11 @@ namespace KSlCrempBD
 		#region Set_Appserver
 		/// <summary>
 		/// Stores the two values so InicializaServer can rebuild the channel later. Each call
-		/// replaces the channel without closing the old one.
+		/// aborts the old channel before replacing it.
 		/// </summary>
 		public void Set_Appserver(string valueA, string valueB)
 		{g_valueA = valueA;g_valueB = valueB;
+			if (this.com != null) { ((ICommunicationObject)this.com).Abort(); }
 			this.com = new ServiceWrapper<KSlCrempBD.ServiceReference.IKSlCrempWCF>(valueA, valueB).Channel;
 		}
 		#endregion
