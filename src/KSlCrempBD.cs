@@ -15,7 +15,7 @@ namespace KSlCrempBD
 
     public interface IKSlCremp
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -33,8 +33,8 @@ namespace KSlCrempBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         
 		public KSlCremp()
@@ -47,7 +47,7 @@ namespace KSlCrempBD
 		/// treated as a failed login and raised with the server's error text.
 		/// </summary>
 		private void InicializaServer() 
-            { Set_Appserver(g_valueA, g_valueB);
+            { Set_Appserver(g_host, g_port);
                 if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 { throw new COMException(g_Txterror); }
         }
@@ -186,13 +186,13 @@ namespace KSlCrempBD
 		#endregion
 		#region Set_Appserver
 		/// <summary>
-		/// Stores the two values so InicializaServer can rebuild the channel later. Each call
+		/// Stores the host and port so InicializaServer can rebuild the channel later. Each call
 		/// aborts the old channel before replacing it.
 		/// </summary>
-		public void Set_Appserver(string valueA, string valueB)
-		{g_valueA = valueA;g_valueB = valueB;
+		public void Set_Appserver(string host, string port)
+		{g_host = host;g_port = port;
 			if (this.com != null) { ((ICommunicationObject)this.com).Abort(); }
-			this.com = new ServiceWrapper<KSlCrempBD.ServiceReference.IKSlCrempWCF>(valueA, valueB).Channel;
+			this.com = new ServiceWrapper<KSlCrempBD.ServiceReference.IKSlCrempWCF>(host, port).Channel;
 		}
 		#endregion
 		#region ProgramLogin
