@@ -4,8 +4,6 @@ using KactusDiscovery;
 using KSlCrempBD.ServiceReference;
 using Midas;
 using System.ServiceModel;
-using System.Security.Policy;
-using System.Security;
 
 
 
@@ -192,7 +190,7 @@ namespace KSlCrempBD
 		public void Set_Appserver(string host, string port)
 		{g_host = host;g_port = port;
 			if (this.com != null) { ((ICommunicationObject)this.com).Abort(); }
-			this.com = new ServiceWrapper<KSlCrempBD.ServiceReference.IKSlCrempWCF>(host, port).Channel;
+			this.com = new ServiceWrapper<IKSlCrempWCF>(host, port).Channel;
 		}
 		#endregion
 		#region ProgramLogin
@@ -296,8 +294,7 @@ namespace KSlCrempBD
 			try
 			{
 				object[] MyDataIn = (object[])pDataIN;
-				int result = this.com.GenerarRMT(MyDataIn);
-				return result;
+				return this.com.GenerarRMT(MyDataIn);
 			}
 			catch (FaultException error) { throw new COMException(error.Message); }
 			catch (CommunicationException error) { throw new COMException(error.GetType().FullName + "  " + Message); }
